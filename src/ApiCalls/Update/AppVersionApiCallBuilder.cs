@@ -1,4 +1,5 @@
 using GallaTor.Domain.Authorization.StrongIds;
+using ApplicationId = GallaTor.Domain.Authorization.StrongIds.ApplicationId;
 using GallaTor.Domain.Update.DTOs;
 using GallaTor.Domain.Update.StrongIds;
 using GallaTor.Net.Http;

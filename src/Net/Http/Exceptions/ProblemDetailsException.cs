@@ -16,6 +16,18 @@ namespace GallaTor.Net.Http.Exceptions;
 public sealed class ProblemDetailsException : ApplicationException
 {
     /// <summary>
+    /// Crée un objet de type <see cref="ProblemDetailsException"/> dont le message est le détail du problème, ou son titre à défaut
+    /// </summary>
+    /// <param name="details">Informations à propos de l'erreur renvoyée par l'API</param>
+    /// <param name="response">Réponse associée à l'erreur</param>
+    public ProblemDetailsException(ProblemDetails details, HttpResponseMessage response) : base(details.Detail ?? details.Title)
+    {
+        Details = details;
+        Response = response;
+        Errors = PopulateErrors(details);
+    }
+
+    /// <summary>
     /// Informations à propos de l'erreur renvoyée par l'API
     /// </summary>
     public ProblemDetails Details { get; init; }

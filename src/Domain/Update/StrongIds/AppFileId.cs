@@ -1,0 +1,16 @@
+namespace GallaTor.Domain.Update.StrongIds;
+
+/// <summary>
+/// Identifiant d'un fichier de mise à jour
+/// </summary>
+/// <param name="Value">Valeur de l'identifiant</param>
+public readonly record struct AppFileId(Guid Value)
+{
+    /// <summary>
+    /// Renvoie le Guid seul, tel qu'il est placé dans les adresses
+    /// </summary>
+    public override string ToString()
+    {
+        return Value.ToString();
+    }
+}
