@@ -1,0 +1,19 @@
+namespace GallaTor.Tests;
+
+/// <summary>
+/// Plays the web API: answers each request with <see cref="Answer"/> and records what it received.
+/// </summary>
+public sealed class FakeApiHandler : HttpMessageHandler
+{
+    public Func<HttpRequestMessage, HttpResponseMessage> Answer { get; set; } = _ => new(System.Net.HttpStatusCode.OK);
+
+    public List<(HttpRequestMessage Request, string? Body)> Received { get; } = [];
+
+    protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+    {
+        Received.Add((request, request.Content is null ? null : await request.Content.ReadAsStringAsync(cancellationToken)));
+        var response = Answer(request);
+        response.RequestMessage = request;
+        return response;
+    }
+}
