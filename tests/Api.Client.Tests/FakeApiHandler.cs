@@ -1,7 +1,7 @@
 namespace GallaTor.Tests;
 
 /// <summary>
-/// Plays the web API: answers each request with <see cref="Answer"/> and records what it received.
+/// Joue le rôle de l'API web : répond à chaque requête avec <see cref="Answer"/> et enregistre ce qu'il a reçu.
 /// </summary>
 public sealed class FakeApiHandler : HttpMessageHandler
 {

@@ -3,7 +3,7 @@ using Microsoft.Extensions.Logging;
 namespace GallaTor.Tests;
 
 /// <summary>
-/// Keeps every log entry written through the container's logging.
+/// Conserve chaque entrée de journal écrite au travers du conteneur de services.
 /// </summary>
 public sealed class RecordingLogger : ILoggerProvider, ILogger
 {

@@ -13,7 +13,7 @@ using System.Text;
 namespace GallaTor.Tests;
 
 /// <summary>
-/// Joins the library as the README's example does, with <see cref="FakeApiHandler"/> as the server.
+/// Assemble la bibliothèque comme l'exemple du README, avec <see cref="FakeApiHandler"/> comme serveur.
 /// </summary>
 public sealed class TestApi : IDisposable
 {
@@ -54,7 +54,7 @@ public sealed class TestApi : IDisposable
         new(status) { Content = new StringContent(content, Encoding.UTF8, mediaType) };
 
     /// <summary>
-    /// An unsigned JWT expiring in <paramref name="minutes"/> minutes.
+    /// Un JWT non signé qui expire dans <paramref name="minutes"/> minutes.
     /// </summary>
     public static string Token(double minutes, params Claim[] claims) =>
         new JwtSecurityTokenHandler().WriteToken(new JwtSecurityToken(claims: claims, expires: DateTime.UtcNow.AddMinutes(minutes)));
