@@ -58,13 +58,16 @@ public sealed class JwtApiClientTests : IDisposable
     }
 
     [Fact]
-    public async Task A_refused_login_returns_false_and_is_logged()
+    public async Task A_refused_login_returns_false_and_is_logged_and_later_calls_go_without_a_token()
     {
         _api.Server.Answer = _ => TestApi.Answer(HttpStatusCode.Unauthorized, """{"title":"Refusé","detail":"Mot de passe incorrect."}""", "application/problem+json");
         var client = _api.NewJwtClient();
 
         Assert.False(await client.LogInAsync(_api.Calls.Login(_login)));
+        var response = await client.RequestAsync(_api.Calls.Admin.Debug.GetCurrentUser());
 
+        Assert.False(response.IsSuccess);
+        Assert.Null(_api.Server.Received[1].Request.Headers.Authorization);
         Assert.False(client.IsLoggedIn);
         Assert.Null(client.GetClaim(new ClaimId("role")));
         Assert.Contains(_api.Log.Entries, e => e.Level == LogLevel.Error && e.Message.Contains("Mot de passe incorrect."));

@@ -98,8 +98,12 @@ public class JwtApiClient : ApiClient
             await RenewToken();
         }
 
-        // Ajout du token d'autorisation dans la requête
-        call.AddJwtToken(_jwtSessionStore.Token!);
+        // Ajout du token d'autorisation dans la requête, s'il y en a un : sans login réussi,
+        // l'appel part sans token et l'API le refuse
+        if (_jwtSessionStore.Token is not null)
+        {
+            call.AddJwtToken(_jwtSessionStore.Token);
+        }
     }
 
     private async Task<bool> RenewToken()
