@@ -107,7 +107,7 @@ public abstract class BaseApiClient
 
         // object is only a placeholder type; a null payload means no body is attached and no
         // content is logged.
-        var response = await InnnerSendRequestAsync<object>(apiCall, null);
+        var response = await InnerSendRequestAsync<object>(apiCall, null);
 
         return response;
     }
@@ -118,12 +118,12 @@ public abstract class BaseApiClient
 
         EndpointHelper.ThrowIfInvalid(apiCall);
 
-        var response = await InnnerSendRequestAsync(apiCall, apiCall.Payload);
+        var response = await InnerSendRequestAsync(apiCall, apiCall.Payload);
 
         return response;
     }
 
-    private async Task<ApiResponse> InnnerSendRequestAsync<TRequest>(IApiCall apiCall, TRequest? payload)
+    private async Task<ApiResponse> InnerSendRequestAsync<TRequest>(IApiCall apiCall, TRequest? payload)
     {
         // Created before the try block so that every catch can still pass the request, even
         // without a URI, to the failure result.
