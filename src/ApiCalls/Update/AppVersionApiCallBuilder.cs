@@ -39,8 +39,7 @@ public sealed class AppVersionApiCallBuilder : BaseApiCallBuilder
     /// </summary>
     public ApiCall<AppVersionRegisterRequest> Create(AppVersionRegisterRequest data)
     {
-        var call = NewRequestCall(HttpMethod.Post, ApiVersions.V1, data);
-        return call;
+        return NewRequestCall(HttpMethod.Post, ApiVersions.V1, data);
     }
 
     /// <summary>

@@ -46,9 +46,7 @@ public class ApiClient : BaseApiClient, IApiRequests
     {
         ArgumentNullException.ThrowIfNull(apiCall);
 
-        var response = await base.SendRequestAsync(apiCall);
-
-        return response;
+        return await base.SendRequestAsync(apiCall);
     }
 
     [return: NotNull()]
@@ -56,8 +54,6 @@ public class ApiClient : BaseApiClient, IApiRequests
     {
         ArgumentNullException.ThrowIfNull(apiCall);
 
-        var response = await base.SendRequestAsync(apiCall);
-
-        return response;
+        return await base.SendRequestAsync(apiCall);
     }
 }

@@ -107,9 +107,7 @@ public abstract class BaseApiClient
 
         // object is only a placeholder type; a null payload means no body is attached and no
         // content is logged.
-        var response = await InnerSendRequestAsync<object>(apiCall, null);
-
-        return response;
+        return await InnerSendRequestAsync<object>(apiCall, null);
     }
 
     protected async Task<ApiResponse> SendRequestAsync<TRequest>(IRequestApiCall<TRequest> apiCall)
@@ -118,9 +116,7 @@ public abstract class BaseApiClient
 
         EndpointHelper.ThrowIfInvalid(apiCall);
 
-        var response = await InnerSendRequestAsync(apiCall, apiCall.Payload);
-
-        return response;
+        return await InnerSendRequestAsync(apiCall, apiCall.Payload);
     }
 
     private async Task<ApiResponse> InnerSendRequestAsync<TRequest>(IApiCall apiCall, TRequest? payload)

@@ -52,8 +52,7 @@ public class JwtApiClient : ApiClient
     /// <returns>Flag indiquant si l'utilisateur a bien été loggé avec l'API</returns>
     public async Task<bool> LogInAsync(IRequestApiCall<LoginRequest> call)
     {
-        bool _result = await InternalLogIn(call.Endpoint, call.Payload);
-        return _result;
+        return await InternalLogIn(call.Endpoint, call.Payload);
     }
 
     /// <summary>
@@ -118,8 +117,7 @@ public class JwtApiClient : ApiClient
         {
             Logger.LogInformation("JwtApiClient : Renouvellement automatique {Min} minutes avant expiration du JwtToken pour l'utilisateur {Login}.", MINUTES_TOKEN_EXPIRE_TRIGGER, _request.Login);
         }
-        bool _result = await InternalLogIn(_jwtSessionStore.LoginEndpoint, _request);
-        return _result;
+        return await InternalLogIn(_jwtSessionStore.LoginEndpoint, _request);
     }
 
     private async Task<bool> InternalLogIn(string loginEndpoint, LoginRequest loginRequest)
