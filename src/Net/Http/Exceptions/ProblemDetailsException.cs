@@ -82,10 +82,9 @@ public sealed class ProblemDetailsException : ApplicationException
         {
             if (kvp.Key == "errors")
             {
-                var _value = kvp.Value;
-                return _value == null
+                return kvp.Value == null
                     ? []
-                    : (JsonSerializer.Deserialize<List<Erreur>>(_value.ToString()!) ?? [])
+                    : (JsonSerializer.Deserialize<List<Erreur>>(kvp.Value.ToString()!) ?? [])
                 ;
             }
         }

@@ -22,14 +22,10 @@ namespace GallaTor.Net.Http.Headers
         return null;
       }
 
-      string tag = entityTag.Tag;
-
-      bool isWeak = entityTag.IsWeak;
-
       // The tag string is passed unchanged, so any quotes it carries are kept as they are.
       return new Microsoft.Net.Http.Headers.EntityTagHeaderValue(
-        tag,
-        isWeak
+        entityTag.Tag,
+        entityTag.IsWeak
       );
     }
 
@@ -45,13 +41,9 @@ namespace GallaTor.Net.Http.Headers
       }
 
       // Make string copy of Microsoft's StringSegment-encoded Tag
-      string tag = entityTag.Tag.ToString();
-
-      bool isWeak = entityTag.IsWeak;
-
       return new EntityTagHeaderValue(
-        tag,
-        isWeak
+        entityTag.Tag.ToString(),
+        entityTag.IsWeak
       );
     }
   }
